@@ -62,7 +62,7 @@ public class GameUtil
     /// 在主界面上显示Message
     /// </summary>
     /// <param name="msg"></param>
-    public static void ShowMessage(string msg, bool isWarning)
+    public static void ShowMessage(string msg, bool isWarning = false)
     {
         TopViewLogic tv = (TopViewLogic)BCUIPage.FindPage("TopViewLogic");
         // Does nothing when the top page is not open.

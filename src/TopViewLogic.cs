@@ -31,6 +31,7 @@ public class TopViewLogic : BCUIPage
     {
         // node_Msg is needed by ShowMsg as the parent for each pop-up.
         node_Msg = transform.Find("node_Msg").gameObject;
+        Start();
     }
 
     /// <summary>
