@@ -120,7 +120,7 @@ namespace UnityEngine
     public static class Time
     {
         /// <summary>Every frame lasts 1/30 s.</summary>
-        public static float deltaTime { get; internal set; } = 1f / 30f;
+        public static float deltaTime => 1f / 30f;
     }
 
     [AttributeUsage(AttributeTargets.Field)]
