@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using BCFramewrok.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,6 +21,8 @@ public abstract class GameTest : IDisposable
         Engine.Clear();
         PlayerPrefs.DeleteAll();
         ConstDefine.FiveGetWrench = false;
+        // A new program has no listeners left by the pages of an earlier one.
+        typeof(Singleton<NotifacitionCenter>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Console.SetError(log);
         new GameObject("ViewRoot").AddComponent<ViewRoot>();
         Engine.Frame();
