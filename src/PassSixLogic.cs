@@ -234,14 +234,13 @@ public class PassSixLogic : PassBase
     private bool isTip = false;
     private void Update()
     {
-        if (isLose)
+        // Collisions are checked only until arrival, so no car can turn the win into a loss.
+        if (isLose || isArrive)
         {
             return;
         }
-        // Collisions are still checked after arrival, so cars already on screen can still cause a
-        // loss.
         CheckResult();
-        if (isArrive)
+        if (isLose)
         {
             return;
         }
@@ -282,6 +281,7 @@ public class PassSixLogic : PassBase
             else
             {
                 isArrive = true;
+                ShowWinView();
             }
         }
 
