@@ -26,8 +26,8 @@ namespace UnityEngine
         private static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
         /// <summary>
-        /// One frame: Start for new scripts, Update, then tweens, 2D collisions and the destroys that
-        /// are due.
+        /// One frame: Start for new scripts, Update, then tweens, the destroys that are due and 2D
+        /// collisions, which (like Unity's next physics step) no longer see what was destroyed.
         /// </summary>
         public static void Frame()
         {
@@ -43,7 +43,6 @@ namespace UnityEngine
                 Send(b, "Update");
             }
             DG.Tweening.Tweener.Step(dt);
-            Collide();
             foreach (var d in destroys.ToList())
             {
                 if (d.fresh)
@@ -60,6 +59,7 @@ namespace UnityEngine
                     DestroyNow(d.target);
                 }
             }
+            Collide();
         }
 
         public static void Run(float seconds)
