@@ -113,8 +113,8 @@ namespace UnityEngine
     {
         private static System.Random random = new System.Random();
 
-        /// <summary>An int from min to max, max left out.</summary>
-        public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
+        /// <summary>An int from min to max, max left out; with max below min, from max (left out) to min.</summary>
+        public static int Range(int min, int max) => max < min ? random.Next(max + 1, min + 1) : max == min ? min : random.Next(min, max);
     }
 
     public static class Time

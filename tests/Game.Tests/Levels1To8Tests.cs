@@ -1,25 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BCFramewrok.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Levels1To8Tests : GameTest, IDisposable
+public class Levels1To8Tests : GameTest
 {
-    // Pages of other tests (SelectPassView) would still listen to the notification centre.
-    public Levels1To8Tests() => NewCenter();
-
-    void IDisposable.Dispose()
-    {
-        NewCenter();
-        Dispose();
-    }
-
-    static void NewCenter() => typeof(Singleton<NotifacitionCenter>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-
     static Transform T(string path) => Engine.Find(path).transform;
 
     static List<Transform> Kids(string path) => Enumerable.Range(0, T(path).childCount).Select(T(path).GetChild).ToList();
@@ -169,10 +157,14 @@ public class Levels1To8Tests : GameTest, IDisposable
         Assert.Null(Result());
         Assert.False(Shown("img_Lift_Agree"));
         Assert.True(Shown("GameView/btn_Wrench"));
+        Assert.False(Shown("GameView/btn_Set"));
         Click("PassView/btn_Back");
         Click("PlotView/btn_Back");
         Click("SelectPassView/btn_Back");
         Click("GameView/btn_Wrench");
+        Assert.False(Shown("btn_Wrench"));
+        Assert.Contains("获得道具：扳手x1", Engine.Screen());
+        Assert.True(ConstDefine.FiveGetWrench);
         OpenLevel(5);
         Assert.False(Shown("img_Lift_Refuse"));
         Click("img_Lift_Agree/btn_Go");
