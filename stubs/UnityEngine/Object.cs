@@ -79,7 +79,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Attributes.HasFlag(FieldAttributes.NotSerialized) || typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType)
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType)
                         || !(f.IsPublic || t.Assembly == typeof(Object).Assembly))
                     {
                         continue;
