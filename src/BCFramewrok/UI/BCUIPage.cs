@@ -30,7 +30,6 @@ namespace BCFramewrok.UI
     {
         public UIType type;
         public UIMode mode;
-        public UICollider collider;
 
         public string uiPath;
         public object data;
@@ -44,7 +43,6 @@ namespace BCFramewrok.UI
         {
             this.type = type;
             this.mode = mode;
-            this.collider = collider;
         }
 
         public virtual void Awake(GameObject go)
