@@ -254,15 +254,21 @@ namespace UnityEngine
             Handler<IEndDragHandler>(go)?.OnEndDrag(end);
         }
 
-        public static void Press(string path) => Pointer<IPointerDownHandler>(path)?.OnPointerDown(Here(path));
+        public static void Press(string path) => Pointer<IPointerDownHandler>(path, (h, e) => h.OnPointerDown(e));
 
-        public static void Release(string path) => Pointer<IPointerUpHandler>(path)?.OnPointerUp(Here(path));
+        public static void Release(string path) => Pointer<IPointerUpHandler>(path, (h, e) => h.OnPointerUp(e));
 
-        public static void Leave(string path) => Pointer<IPointerExitHandler>(path)?.OnPointerExit(Here(path));
+        public static void Leave(string path) => Pointer<IPointerExitHandler>(path, (h, e) => h.OnPointerExit(e));
 
-        private static T Pointer<T>(string path) => Handler<T>(Find(path));
-
-        private static PointerEventData Here(string path) => new PointerEventData { position = Find(path).transform.position };
+        private static void Pointer<T>(string path, Action<T, PointerEventData> send)
+        {
+            GameObject go = Find(path);
+            T handler = Handler<T>(go);
+            if (handler != null)
+            {
+                send(handler, new PointerEventData { position = go.transform.position });
+            }
+        }
 
         private static T Handler<T>(GameObject go)
         {

@@ -45,6 +45,20 @@ public abstract class GameTest : IDisposable
 
     protected static Vector3 Local(string path) => Engine.Find(path).transform.localPosition;
 
+    /// <summary>Runs frames until done, at most the given number of them; returns how many ran.</summary>
+    protected static int Until(Func<bool> done, int most = 2000)
+    {
+        int frames = 0;
+        for (; !done(); frames++)
+        {
+            Assert.True(frames < most);
+            Engine.Frame();
+        }
+        return frames;
+    }
+
+    protected static DataPass Pass(int id) => Singleton<DataManager>.Instance.GetPasses()[id - 1];
+
     /// <summary>Opens level n from PassView, as PlotView's challenge button does, and runs its Start.</summary>
     protected static void OpenLevel(int n)
     {

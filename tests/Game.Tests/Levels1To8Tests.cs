@@ -12,8 +12,6 @@ public class Levels1To8Tests : GameTest
 
     static List<Transform> Kids(string path) => Enumerable.Range(0, T(path).childCount).Select(T(path).GetChild).ToList();
 
-    static DataPass Pass(int n) => Singleton<DataManager>.Instance.GetPasses()[n - 1];
-
     static string Win(int n) => Pass(n).Win;
 
     static string Lose(int n) => "lose: " + Pass(n).Lose;
@@ -22,15 +20,6 @@ public class Levels1To8Tests : GameTest
     {
         Engine.Drag(path, x, y);
         Engine.Frame();
-    }
-
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; !done(); i++)
-        {
-            Assert.True(i < 300);
-            Engine.Frame();
-        }
     }
 
     [Fact]
@@ -108,7 +97,7 @@ public class Levels1To8Tests : GameTest
     {
         OpenLevel(4);
         Assert.False(Shown("img_Hand"));
-        Until(() => Math.Abs(Local("img_Hole").y - 30) < 4);
+        Until(() => Math.Abs(Local("img_Hole").y - 30) < 4, 300);
         float hole = Local("img_Hole").y, bag = Local("img_Bag").y;
         Click("img_Bag");
         Assert.Equal(bag - 40, Local("img_Bag").y);
@@ -274,7 +263,7 @@ public class Levels1To8Tests : GameTest
     {
         OpenLevel(7);
         Click("btn_Start");
-        Until(() => Result() != null);
+        Until(() => Result() != null, 300);
         Assert.Equal(Lose(7), Result());
         Click("btn_Restart");
         Click("btn_Start");
@@ -292,11 +281,11 @@ public class Levels1To8Tests : GameTest
             Assert.True(tries < 10);
             OpenLevel(7);
             Click("btn_Start");
-            Until(() => Kids("node_Enemy").Count > 0);
+            Until(() => Kids("node_Enemy").Count > 0, 300);
             Transform enemy = Kids("node_Enemy")[0], hero = T("img_Hero");
             string button = enemy.position.x < 360 ? "btn_Left" : "btn_Right";
             Engine.Press(button);
-            Until(() => Math.Abs(hero.position.x - enemy.position.x) < 4 || Math.Abs(hero.localPosition.x) > 138);
+            Until(() => Math.Abs(hero.position.x - enemy.position.x) < 4 || Math.Abs(hero.localPosition.x) > 138, 300);
             Engine.Release(button);
             Vector3 last = default;
             for (; enemy != null; Engine.Frame())

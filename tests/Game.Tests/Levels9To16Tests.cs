@@ -1,21 +1,9 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class Levels9To16Tests : GameTest
 {
-    private static int Until(Func<bool> done)
-    {
-        int frames = 0;
-        for (; !done(); frames++)
-        {
-            Assert.True(frames < 2000);
-            Engine.Frame();
-        }
-        return frames;
-    }
-
     private static string Msg()
     {
         Transform node = Engine.Find("TopView/node_Msg").transform;

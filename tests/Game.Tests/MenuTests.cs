@@ -23,8 +23,6 @@ public class MenuTests : GameTest
     private static List<string> Plots(int id) =>
         Singleton<DataManager>.Instance.GetPlots().Where(p => p.ID == id).Select(p => p.Content + "\r\n\r\n").ToList();
 
-    private static DataPass Pass(int id) => Singleton<DataManager>.Instance.GetPasses()[id - 1];
-
     [Fact]
     public void StartButtonOpensGameViewWithTheSavedRole()
     {
