@@ -86,7 +86,7 @@ public class PassElevenLogic : PassBase
             return;
         }
         tags[2] = 1;
-        GameUtil.ShowMessage("过期面包，需要拿走");
+        GameUtil.ShowMessage("成功阻止喝酒");
     }
 
     private void onNoStayClick()
@@ -108,7 +108,7 @@ public class PassElevenLogic : PassBase
             return;
         }
         tags[1] = 1;
-        GameUtil.ShowMessage("成功阻止喝酒");
+        GameUtil.ShowMessage("过期面包，需要拿走");
     }
 
     private void CheckResult()

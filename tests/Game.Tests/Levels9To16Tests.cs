@@ -82,10 +82,12 @@ public class Levels9To16Tests : GameTest
         Assert.Equal("有面包哎，", Text("txt_DlgL"));
         Assert.False(Shown("img_Drink"));
         Click("btn_Overdue");
+        Assert.Equal("过期面包，需要拿走", Msg());
         Click("img_Bread");
         Assert.False(Shown("img_Bread"));
         Until(() => Shown("img_Drink"));
         Click("btn_NoDrink");
+        Assert.Equal("成功阻止喝酒", Msg());
         Assert.Null(Result());
         Until(() => Result() != null);
         Assert.Equal("守住了底线，安全回家。", Result());
@@ -110,7 +112,7 @@ public class Levels9To16Tests : GameTest
         Click("btn_Overdue");
         Click("img_Bread");
         Click("btn_NoDrink");
-        Assert.False(Says("过期面包，需要拿走"));
+        Assert.False(Says("成功阻止喝酒"));
         Until(() => Shown("img_Drink"));
         Click("btn_NoDrink");
         Until(() => Result() != null);
