@@ -144,6 +144,7 @@ public class GameViewLogic : BCUIPage
                     // Saves the whole role info under key d, the same key used by the settings
                     // page.
                     CacheManager.SetData("d", roleInfo);
+                    onLoadPage();
                 },
                 content = "去除广告需要花费200钻石，确定去除广告吗？"
             });

@@ -71,7 +71,7 @@ public class PassFifteenLogic : PassBase
 
     private void OnRecruitClick()
     {
-        if (process == 1)
+        if (process >= 1)
         {
             return;
         }
@@ -84,16 +84,17 @@ public class PassFifteenLogic : PassBase
 
     private void OnHeroClick()
     {
-        // On the 20-tap path the win view is shown here, and the code then falls through to the
-        // checks below.
+        // On the 20-tap path the item is carried by hand and the win view is shown here; on the
+        // recruit path the item must be on the motor first.
         if (process == 2 && count >= 20)
         {
             ShowWinView();
+            return;
         }
 
         if (process == 2 && count <= 20)
         {
-            process = 3;
+            ShowLoseView();
             return;
         }
 

@@ -136,6 +136,7 @@ public class PassSixLogic : PassBase
                         GameOver();
                         ShowLoseView();
                         isLose = true;
+                        break;
                     }
                 }
             }

@@ -82,6 +82,11 @@ public class SelectPassViewLogic : BCUIPage
         gameObject.SetActive(false);
     }
 
+    public override void Refresh()
+    {
+        LoadPage();
+    }
+
     private void LoadPage()
     {
         Info roleInfo = CacheManager.GetCacheLocal().GetRoleInfo();

@@ -228,7 +228,7 @@ public class Levels9To16Tests : GameTest
     }
 
     [Fact]
-    public void Level15HeroLosesAtTheStartAndBeforeCarrying()
+    public void Level15HeroLosesAtTheStartBeforeCarryingAndWithoutTheMotor()
     {
         OpenLevel(15);
         Click("img_Hero");
@@ -237,6 +237,11 @@ public class Levels9To16Tests : GameTest
         Click("img_Recruit");
         Click("img_Motor");
         Assert.False(Says("成功将物品搬上电动车"));
+        Click("img_Hero");
+        Lost();
+        Click("btn_Restart");
+        Click("img_Recruit");
+        Click("node_Item");
         Click("img_Hero");
         Lost();
     }
