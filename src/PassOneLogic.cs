@@ -42,7 +42,7 @@ public class PassOneLogic : PassBase
     {
         GameUtil.ShowMessage("你怎么忍心攻击人家");
         // Attacks deal 1. For example, from 60 a hit goes to 59, then heals to 69.
-        OnShowDamage(1);
+        OnShowDamage(BTN_DAMAGE);
     }
 
     private void OnImgQuiltClick()

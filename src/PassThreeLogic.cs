@@ -12,14 +12,14 @@ public class PassThreeLogic : PassBase
     }
     //垃圾相关
     private const int garbageCount = 8;
-    private int[] garbageStatuses = new int[8];
+    private int[] garbageStatuses = new int[garbageCount];
     //垃圾图片
-    private Transform[] garbageTrans = new Transform[8];
-    private Vector3[] garbagePos = new Vector3[8];
+    private Transform[] garbageTrans = new Transform[garbageCount];
+    private Vector3[] garbagePos = new Vector3[garbageCount];
 
     //垃圾桶相关
     private const int trashCount = 4;
-    private Transform[] trashPos = new Transform[4];
+    private Transform[] trashPos = new Transform[trashCount];
     // Start is called before the first frame update
     void Start()
     {
@@ -107,12 +107,12 @@ public class PassThreeLogic : PassBase
         bool isWin = true;
         for (int i = 0; i < garbageStatuses.Length; i++)
         {
-            int temp = garbageStatuses[i];
+            int trash = garbageStatuses[i];
             // Slots 1-3 must be in bin 4, slots 4-6 in bin 1 and slot 7 in bin 2; slot 0 is never
             // checked.
             if (i == 1 || i == 2 || i == 3)
             {
-                if (temp != 4)
+                if (trash != 4)
                 {
                     isWin = false;
                     break;
@@ -120,7 +120,7 @@ public class PassThreeLogic : PassBase
             }
             if (i == 4 || i == 5 || i == 6)
             {
-                if (temp != 1)
+                if (trash != 1)
                 {
                     isWin = false;
                     break;
@@ -128,7 +128,7 @@ public class PassThreeLogic : PassBase
             }
             if (i == 7)
             {
-                if (temp != 2)
+                if (trash != 2)
                 {
                     isWin = false;
                     break;
