@@ -116,8 +116,8 @@ public class PassSevenLogic : PassBase
             obj.AddComponent<DOTweenAnimation>();
         }
         // Flies up to y=300 over 5 seconds; the 5-second Destroy removes it when the tween ends.
-        obj.transform.DOLocalMoveY(300, 5).SetEase(DG.Tweening.Ease.Linear);
-        Destroy(obj.gameObject, 5);
+        obj.transform.DOLocalMoveY(300, 5).SetEase(Ease.Linear);
+        Destroy(obj, 5);
     }
 
     /// <summary>
@@ -134,8 +134,8 @@ public class PassSevenLogic : PassBase
         {
             obj.AddComponent<DOTweenAnimation>();
         }
-        obj.transform.DOLocalMoveY(-260, 5).SetEase(DG.Tweening.Ease.Linear);
-        Destroy(obj.gameObject, 5);
+        obj.transform.DOLocalMoveY(-260, 5).SetEase(Ease.Linear);
+        Destroy(obj, 5);
 
         // Read right after creation, so this is the spawn point (y=260) and the bullet starts at
         // y=170.
@@ -160,8 +160,8 @@ public class PassSevenLogic : PassBase
         }
         // Aims at 1.5 times the fighter's position, which from a spawn near the top carries the
         // bullet past where the fighter was.
-        objBullet.transform.DOLocalMove(new Vector3(heroPos.x * 1.5f, heroPos.y * 1.5f), 3).SetEase(DG.Tweening.Ease.Linear);
-        Destroy(objBullet.gameObject, 3);
+        objBullet.transform.DOLocalMove(new Vector3(heroPos.x * 1.5f, heroPos.y * 1.5f), 3).SetEase(Ease.Linear);
+        Destroy(objBullet, 3);
     }
 
     /// <summary>

@@ -86,9 +86,9 @@ public class PassSixLogic : PassBase
         int random = Random.Range(1, 7);
         Sprite sprite = Resources.Load("UI/Pass/pass_car_" + random, typeof(Sprite)) as Sprite;
         img.sprite = sprite;
-        int temp = GetInitPos();
+        int lane = GetInitPos();
 
-        Vector3 targetPos = posList[temp];
+        Vector3 targetPos = posList[lane];
         obj.transform.localPosition = targetPos;
 
         carList.Add(obj);
@@ -98,8 +98,8 @@ public class PassSixLogic : PassBase
         }
         // OnMoveComplete drops the oldest car, which assumes cars finish in spawn order; cars
         // re-tweened in ChangeLowSpeedCar no longer run this callback.
-        obj.transform.DOLocalMoveY(-340, moveTime).SetEase(DG.Tweening.Ease.Linear).OnComplete(OnMoveComplete);
-        Destroy(obj.gameObject, moveTime);
+        obj.transform.DOLocalMoveY(-340, moveTime).SetEase(Ease.Linear).OnComplete(OnMoveComplete);
+        Destroy(obj, moveTime);
     }
 
     /// <summary>
@@ -116,22 +116,22 @@ public class PassSixLogic : PassBase
     /// </summary>
     private void CheckResult()
     {
-        foreach (var temp in carList)
+        foreach (var car in carList)
         {
             Debug.Log(carList.Count);
-            if (temp != null)
+            if (car != null)
             {
-                Debug.Log(temp.transform.localPosition);
-                Vector3 pos = temp.transform.localPosition;
+                Debug.Log(car.transform.localPosition);
+                Vector3 pos = car.transform.localPosition;
                 Vector3 heroPos = this.img_Hero.transform.localPosition;
-                float hegihtTemp = temp.transform.GetComponent<RectTransform>().rect.height;
+                float heightCar = car.transform.GetComponent<RectTransform>().rect.height;
                 float heightHero = this.img_Hero.transform.GetComponent<RectTransform>().rect.height;
                 // Exact equality works because lanes are whole steps of 100 from the start x.
                 if (pos.x == heroPos.x)
                 {
                     // Hit when the vertical gap is under the two half-heights less 20; the 20
                     // gives some slack for near misses.
-                    if (Mathf.Abs(pos.y - heroPos.y) < (hegihtTemp / 2 + heightHero / 2 - 20))
+                    if (Mathf.Abs(pos.y - heroPos.y) < (heightCar / 2 + heightHero / 2 - 20))
                     {
                         GameOver();
                         ShowLoseView();
@@ -162,21 +162,20 @@ public class PassSixLogic : PassBase
             return 2;
         }
         int now = initPos[initPos.Count - 1];
-        int lastTemp = initPos[initPos.Count - 2];
+        int last = initPos[initPos.Count - 2];
 
         // After a move from 0 to 1 the next car continues to 0, and from 2 to 1 it continues to 2.
-        if (now == 1 && lastTemp == 0)
+        if (now == 1 && last == 0)
         {
             initPos.Add(0);
         }
-        else if (now == 1 && lastTemp == 2)
+        else if (now == 1 && last == 2)
         {
             initPos.Add(2);
         }
         else
         {
-            int random1 = Random.Range(0, 3);
-            initPos.Add(random1);
+            initPos.Add(Random.Range(0, 3));
         }
         int result = initPos[initPos.Count - 1];
         // Keeps at most 19 entries; only the last two are ever read.
@@ -199,28 +198,28 @@ public class PassSixLogic : PassBase
         }
         GameUtil.ShowMessage("难度升级，速度变快啦");
         isChange = true;
-        foreach (var temp in carList)
+        foreach (var car in carList)
         {
-            if (temp != null)
+            if (car != null)
             {
                 // Time for the remaining distance to -340 at 185 units per second, e.g. y=400
                 // takes 4 seconds.
-                float moveTime = (temp.transform.localPosition.y + 340) / 185;
-                temp.transform.DOLocalMoveY(-340, moveTime).SetEase(DG.Tweening.Ease.Linear);
-                Destroy(temp.gameObject, moveTime);
+                float moveTime = (car.transform.localPosition.y + 340) / 185;
+                car.transform.DOLocalMoveY(-340, moveTime).SetEase(Ease.Linear);
+                Destroy(car, moveTime);
             }
         }
     }
 
     private void GameOver()
     {
-        foreach (var temp in carList)
+        foreach (var car in carList)
         {
-            if (temp != null)
+            if (car != null)
             {
                 // A 1000-second tween nearly freezes the cars where they are after a crash.
                 float moveTime = 1000;
-                temp.transform.DOLocalMoveY(-340, moveTime).SetEase(DG.Tweening.Ease.Linear);
+                car.transform.DOLocalMoveY(-340, moveTime).SetEase(Ease.Linear);
             }
         }
     }
