@@ -58,7 +58,7 @@ public class PassSixteenLogic : PassBase
             itemBtns[curIndex].gameObject.SetActive(false);
             redClickCount = 0;
             txt_Count.text = "点击<color=red>红色</color>" + (10 - redClickCount) + "次";
-            node_Pass.gameObject.SetActive(false);
+            node_Pass.SetActive(false);
             ShowWinView();
         });
 
@@ -89,7 +89,7 @@ public class PassSixteenLogic : PassBase
                 itemBtns[curIndex].gameObject.SetActive(false);
                 redClickCount = 0;
                 txt_Count.text = "点击<color=red>红色</color>" + (10 - redClickCount) + "次";
-                node_Pass.gameObject.SetActive(false);
+                node_Pass.SetActive(false);
 
                 btn_Red.gameObject.SetActive(true);
                 node_Red.gameObject.SetActive(false);
@@ -116,7 +116,7 @@ public class PassSixteenLogic : PassBase
     {
         if (progress == 0)
         {
-            FristPass();
+            FirstPass();
         }
         else if (progress == 1)
         {
@@ -131,7 +131,7 @@ public class PassSixteenLogic : PassBase
     /// <summary>
     /// 第一步 每次点击有一定几率让红色变绿色，如果一直没随机到就只需要点够10次就算通关
     /// </summary>
-    private void FristPass()
+    private void FirstPass()
     {
         if (!isRed)
         {
@@ -146,7 +146,7 @@ public class PassSixteenLogic : PassBase
             itemBtns[curIndex].gameObject.SetActive(false);
             redClickCount = 0;
             txt_Count.text = "点击<color=red>红色</color>" + (10 - redClickCount)+"次";
-            node_Pass.gameObject.SetActive(false);
+            node_Pass.SetActive(false);
             progress = 1;
             return;
         }

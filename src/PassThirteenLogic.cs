@@ -34,23 +34,22 @@ public class PassThirteenLogic : PassBase
 
     private void OnPersuadeClick()
     {
-        string temp = input_Talk.text;
-        CheckResult(temp);
+        CheckResult(input_Talk.text);
     }
 
     private void CheckResult(string txt)
     {
-        int temp = 0;
+        int count = 0;
         // Counts distinct keywords found anywhere in the input, not how many times each appears;
         // any five or more win.
         foreach (var str in checkStrs)
         {
             if (txt.Contains(str))
             {
-                temp++;
+                count++;
             }
         }
-        if (temp >= 5)
+        if (count >= 5)
         {
             ShowWinView();
         }
