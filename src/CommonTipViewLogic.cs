@@ -25,8 +25,7 @@ public class CommonTipViewLogic : BCUIPage
         Message message = (Message)data;
         if (message != null)
         {
-            var content = message.content;
-            transform.Find("node_Main/txt_Content").GetComponent<Text>().text = content;
+            transform.Find("node_Main/txt_Content").GetComponent<Text>().text = message.content;
         }
     }
 

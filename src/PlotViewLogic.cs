@@ -93,7 +93,6 @@ public class PlotViewLogic : BCUIPage
             return;
         }
 
-        var plot = plotList[plotIdx];
-        txt_Plot.text = plot;
+        txt_Plot.text = plotList[plotIdx];
     }
 }

@@ -135,21 +135,21 @@ public class SelectPassViewLogic : BCUIPage
         }
 
         //从所有关卡数据中创建页面数据
-        List<DataPass> temp = new List<DataPass>();
+        List<DataPass> page = new List<DataPass>();
         for (int i = 0; i < dataPasses.Count; i++)
         {
             // A new page starts every sixth level: 14 levels give pages of 6, 6 and 2.
             if (i % 6 == 0 && i != 0)
             {
-                dataPassesList.Add(temp);
-                temp = new List<DataPass>();
+                dataPassesList.Add(page);
+                page = new List<DataPass>();
             }
 
-            temp.Add(dataPasses[i]);
+            page.Add(dataPasses[i]);
             // The last partial page is added only when the final level is reached.
             if (i == dataPasses.Count - 1)
             {
-                dataPassesList.Add(temp);
+                dataPassesList.Add(page);
             }
         }
     }

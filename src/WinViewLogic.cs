@@ -72,8 +72,8 @@ public class WinViewLogic : BCUIPage
             btn_Next.gameObject.SetActive(false);
             img_Win.gameObject.SetActive(false);
             img_Lose.gameObject.SetActive(true);
-            var temp = btn_Restart.GetComponent<RectTransform>();
-            temp.localPosition = new Vector3(0, temp.localPosition.y);
+            var restartTrans = btn_Restart.GetComponent<RectTransform>();
+            restartTrans.localPosition = new Vector3(0, restartTrans.localPosition.y);
         }
         else
         {
@@ -81,8 +81,8 @@ public class WinViewLogic : BCUIPage
             btn_Next.gameObject.SetActive(true);
             img_Win.gameObject.SetActive(true);
             img_Lose.gameObject.SetActive(false);
-            var temp = btn_Restart.GetComponent<RectTransform>();
-            temp.localPosition = restartPos;
+            var restartTrans = btn_Restart.GetComponent<RectTransform>();
+            restartTrans.localPosition = restartPos;
         }
     }
 
